@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class MoveFPMouse : MonoBehaviour
+{
+	public float moveSpeed = 4.0f;
+	public float rotSpeed = 2.0f;
+
+	public virtual void Update ()
+	{
+		float fwd = moveSpeed * Input.GetAxis("Mouse Y");
+		float rot = rotSpeed * Input.GetAxis("Mouse X");
+		
+		// Vertical mouse movement moves forward or back. Horizontal movement pitches about local
+		// X, not scaled by frame time.
+		transform.Translate(0, 0, Time.deltaTime*fwd);
+		transform.Rotate(rot, 0, 0);
+	}
+}
