@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -77,38 +76,34 @@ namespace UnityEngine
 		public void StartCoroutine(IEnumerator routine) {PlayerLoop.Resume(routine);}
 	}
 
-	/// <summary>
-	/// The scene and the player loop: a host builds objects, then calls Frame once a frame.
-	/// </summary>
+	// The scene and the player loop: a host builds objects, then calls Frame once a frame.
 	public static class PlayerLoop
 	{
 		public static readonly List<GameObject> scene = new List<GameObject>();
-		static List<KeyValuePair<float, IEnumerator>> waiting = new List<KeyValuePair<float, IEnumerator>>();
+		static List<(float at, IEnumerator routine)> waiting = new List<(float, IEnumerator)>();
 
 		public static void Frame()
 		{
-			foreach (MonoBehaviour behaviour in Behaviours())
-				if (!behaviour.started) {behaviour.started = true; Call(behaviour, "Start");}
-			foreach (MonoBehaviour behaviour in Behaviours())
-				if (behaviour.started) Call(behaviour, "Update");
-			foreach (MonoBehaviour behaviour in Behaviours())
-				if (behaviour.started) Call(behaviour, "LateUpdate");
+			foreach (MonoBehaviour behaviour in Behaviours(false)) {behaviour.started = true; Call(behaviour, "Start");}
+			foreach (MonoBehaviour behaviour in Behaviours(true)) Call(behaviour, "Update");
+			foreach (MonoBehaviour behaviour in Behaviours(true)) Call(behaviour, "LateUpdate");
 			Time.time += Time.deltaTime;
-			foreach (KeyValuePair<float, IEnumerator> due in waiting.FindAll(w => w.Key <= Time.time))
+			foreach (var due in waiting.FindAll(w => w.at <= Time.time))
 			{
 				waiting.Remove(due);
-				Resume(due.Value);
+				Resume(due.routine);
 			}
 			Input.keysDown.Clear();
 			Input.buttonsUp.Clear();
 			Input.axes.Clear();
 		}
 
-		static IEnumerable<MonoBehaviour> Behaviours()
+		// The behaviours started or not yet, of the objects still in the scene.
+		static IEnumerable<MonoBehaviour> Behaviours(bool started)
 		{
 			foreach (GameObject gameObject in scene.ToArray())
 				foreach (Component component in gameObject.components.ToArray())
-					if (component is MonoBehaviour && scene.Contains(gameObject)) yield return (MonoBehaviour) component;
+					if (component is MonoBehaviour behaviour && behaviour.started == started && scene.Contains(gameObject)) yield return behaviour;
 		}
 
 		internal static void Call(Component component, string method, params object[] args)
@@ -119,11 +114,7 @@ namespace UnityEngine
 
 		internal static void Resume(IEnumerator routine)
 		{
-			if (routine.MoveNext())
-			{
-				WaitForSeconds wait = routine.Current as WaitForSeconds;
-				waiting.Add(new KeyValuePair<float, IEnumerator>(Time.time + (wait == null ? 0 : wait.seconds), routine));
-			}
+			if (routine.MoveNext()) waiting.Add((Time.time + ((WaitForSeconds) routine.Current).seconds, routine));
 		}
 	}
 
@@ -134,7 +125,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) {this.seconds = seconds;}
 	}
 
-	[AttributeUsage(AttributeTargets.Class)]
 	public class RequireComponent : Attribute
 	{
 		public RequireComponent(Type requiredComponent) {}
@@ -142,9 +132,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		/// <summary>
-		/// The build list: one scene builder a level, set by the host.
-		/// </summary>
+		// The build list, one scene builder a level, set by the host.
 		public static Action[] levels;
 		public static bool hasQuit;
 
@@ -159,9 +147,7 @@ namespace UnityEngine
 
 	public enum KeyCode {Escape = 27, Delete = 127}
 
-	/// <summary>
-	/// The host fills in the keys pressed, the buttons released and the axes of a frame; Frame clears them.
-	/// </summary>
+	// The host sets the keys pressed, buttons released and axes of a frame; Frame clears them.
 	public static class Input
 	{
 		public static readonly HashSet<string> keysDown = new HashSet<string>(), buttonsUp = new HashSet<string>();
@@ -173,8 +159,7 @@ namespace UnityEngine
 
 		public static float GetAxis(string axisName)
 		{
-			float value;
-			axes.TryGetValue(axisName, out value);
+			axes.TryGetValue(axisName, out float value);
 			return value;
 		}
 	}
@@ -221,7 +206,7 @@ namespace UnityEngine
 
 		public override string ToString()
 		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
+			return $"({x:F2}, {y:F2}, {z:F2})";
 		}
 	}
 
@@ -254,17 +239,13 @@ namespace UnityEngine
 			return new Quaternion(axis.x * sin, axis.y * sin, axis.z * sin, (float) Math.Cos(half));
 		}
 
-		/// <summary>
-		/// Turns z degrees about Z, then x about X, then y about Y.
-		/// </summary>
+		// Turns z degrees about Z, then x about X, then y about Y.
 		public static Quaternion Euler(float x, float y, float z)
 		{
 			return AngleAxis(y, new Vector3(0, 1, 0)) * AngleAxis(x, new Vector3(1, 0, 0)) * AngleAxis(z, new Vector3(0, 0, 1));
 		}
 
-		/// <summary>
-		/// Faces forward with Y up: a turn about Y, then a pitch about X.
-		/// </summary>
+		// Faces forward with Y up: a turn about Y after a pitch about X.
 		public static Quaternion LookRotation(Vector3 forward)
 		{
 			double degrees = 180 / Math.PI;
@@ -324,10 +305,7 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public bool isKinematic;
-		/// <summary>
-		/// The total of the forces added, which the host reads.
-		/// </summary>
-		public Vector3 force;
+		public Vector3 force; // the total of the forces added, which the host reads
 
 		public void AddForceAtPosition(Vector3 force, Vector3 position) {this.force += force;}
 	}

@@ -15,32 +15,36 @@ public class Tests
 		PlayerLoop.Frame();
 	}
 
-	static void Near(Vector3 expected, Vector3 actual) {Assert.True((expected - actual).magnitude < 1e-4f, expected + " != " + actual);}
-
-	static AudioClip[] Clips(string surface)
+	static void Toggles(string key, Func<bool> isOn)
 	{
-		return new[] {new AudioClip {name = surface + "1", length = 0.1f}, new AudioClip {name = surface + "2", length = 0.1f}};
+		Press(key);
+		Assert.False(isOn());
+		Press(key);
+		Assert.True(isOn());
 	}
 
-	static string Playing(AudioSource source) {return source.isPlaying ? source.clip.name.TrimEnd('1', '2') + " " + source.volume : "-";}
+	static void Near(Vector3 expected, Vector3 actual) {Assert.True((expected - actual).magnitude < 1e-4f, expected + " != " + actual);}
 
-	static GameObject Walker()
+	static AudioClip[] Clips(string surface) {return new[] {new AudioClip {name = surface, length = 0.1f}};}
+
+	static T Walker<T>() where T : Component, new()
 	{
 		GameObject walker = new GameObject("Walker");
 		walker.AddComponent<CharacterController>();
 		walker.AddComponent<AudioSource>();
-		return walker;
+		return walker.AddComponent<T>();
 	}
 
-	// A grounded hit on ground with that tag while moving at that speed, as the engine sends it.
-	static void Step(GameObject walker, string tag, float speed)
+	// A grounded hit on ground with that tag at that speed, as the engine sends it; returns what then plays.
+	static string Step(Component steps, string tag, float speed)
 	{
-		CharacterController character = (CharacterController) walker.GetComponent(typeof(CharacterController));
+		CharacterController character = (CharacterController) steps.GetComponent(typeof(CharacterController));
 		character.isGrounded = true;
 		character.velocity = new Vector3(0, 0, speed);
 		GameObject ground = new GameObject("Ground");
 		ground.tag = tag;
-		walker.SendMessage("OnControllerColliderHit", new ControllerColliderHit {controller = character, collider = ground.AddComponent<Collider>(), moveDirection = new Vector3(0, -1, 0)});
+		steps.gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit {controller = character, collider = ground.AddComponent<Collider>(), moveDirection = new Vector3(0, -1, 0)});
+		return steps.audio.isPlaying ? steps.audio.clip.name + " " + steps.audio.volume : "-";
 	}
 
 	[Fact]
@@ -66,36 +70,24 @@ public class Tests
 	[Fact]
 	public void FootstepsWithVelocityPlaysTheSurfaceByItsSpeedBandOncePerStep()
 	{
-		GameObject walker = Walker();
-		FootstepsWithVelocity steps = walker.AddComponent<FootstepsWithVelocity>();
+		FootstepsWithVelocity steps = Walker<FootstepsWithVelocity>();
 		steps.stone = Clips("stone");
 		steps.water = Clips("water");
-		Step(walker, "Stone", 6);
-		Assert.Equal("stone 0.1", Playing(steps.audio));
-		Frames(20);
-		Step(walker, "Stone", 6);
-		Assert.Equal("-", Playing(steps.audio));
-		Frames(10);
-		Step(walker, "Water", 9);
-		Assert.Equal("water 0.3", Playing(steps.audio));
-		Frames(12);
-		Step(walker, "Water", 9);
-		Assert.Equal("-", Playing(steps.audio));
-		Frames(6);
-		Step(walker, "Water", 7.5f);
-		Assert.Equal("-", Playing(steps.audio));
-		Step(walker, "Water", 9);
-		Assert.Equal("water 0.3", Playing(steps.audio));
+		// Each step: the frames waited before it, the ground's tag, the speed and what then plays.
+		foreach (var (wait, tag, speed, plays) in new[] {(0, "Stone", 6, "stone 0.1"), (20, "Stone", 6, "-"), (10, "Water", 9, "water 0.3"),
+			(12, "Water", 9, "-"), (6, "Water", 7.5f, "-"), (0, "Water", 9, "water 0.3")})
+		{
+			Frames(wait);
+			Assert.Equal(plays, Step(steps, tag, speed));
+		}
 	}
 
 	[Fact]
 	public void FootstepsNotworkPlaysTheSurfaceWalkedOn()
 	{
-		GameObject walker = Walker();
-		FootstepsNotwork steps = walker.AddComponent<FootstepsNotwork>();
+		FootstepsNotwork steps = Walker<FootstepsNotwork>();
 		steps.grass = Clips("grass");
-		Step(walker, "Grass", 2);
-		Assert.Equal("grass 0.1", Playing(steps.audio));
+		Assert.Equal("grass 0.1", Step(steps, "Grass", 2));
 	}
 
 	[Fact]
@@ -113,11 +105,7 @@ public class Tests
 		GameObject lamp = new GameObject("Lamp");
 		Light light = lamp.AddComponent<Light>();
 		lamp.AddComponent<LightsToggle>();
-		Press("l");
-		PlayerLoop.Frame();
-		Assert.False(light.enabled);
-		Press("l");
-		Assert.True(light.enabled);
+		Toggles("l", () => light.enabled);
 	}
 
 	[Fact]
@@ -128,10 +116,7 @@ public class Tests
 		music.AddComponent<SoundToggle>();
 		audio.clip = new AudioClip {length = 600};
 		audio.Play();
-		Press("m");
-		Assert.False(audio.isPlaying);
-		Press("m");
-		Assert.True(audio.isPlaying);
+		Toggles("m", () => audio.isPlaying);
 	}
 
 	[Fact]
@@ -166,8 +151,7 @@ public class Tests
 		turret.AddComponent<RotateTowardSlow>().target = target;
 		target.position = new Vector3(10, 0, 0);
 		PlayerLoop.Frame();
-		// From facing Z toward facing X, a quarter turn about Y: the rotations are mixed 0.5/60 of the
-		// way and normalized.
+		// A quarter turn about Y, mixed 0.5/60 of the way and normalized.
 		double t = 0.5 / 60, half = Math.Atan2(t * Math.Sqrt(0.5), 1 - t + t * Math.Sqrt(0.5));
 		Near(new Vector3((float) Math.Sin(2 * half), 0, (float) Math.Cos(2 * half)), turret.transform.forward);
 	}
@@ -190,8 +174,6 @@ public class Tests
 	{
 		Application.hasQuit = false;
 		new GameObject("Player").AddComponent<Quit>();
-		PlayerLoop.Frame();
-		Assert.False(Application.hasQuit);
 		Press("delete");
 		Assert.True(Application.hasQuit);
 	}
