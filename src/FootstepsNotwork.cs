@@ -31,11 +31,11 @@ public class FootstepsNotwork : MonoBehaviour
 			character.velocity.magnitude > 1 && 
 			hit.gameObject.tag == "Stone" && 
 			step == condition)) || (character.isGrounded && 
+			character.velocity.magnitude > 1 && 
 			hit.gameObject.tag == "Untagged" && 
 			step == condition))
 		{
-			// Untagged ground counts as stone and plays at any speed, because that side of the
-			// test skips the velocity check.
+			// Untagged ground counts as stone.
 			StartCoroutine(WalkOnStone());
 			return ;
 		}

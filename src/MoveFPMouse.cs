@@ -10,9 +10,9 @@ public class MoveFPMouse : MonoBehaviour
 		float fwd = moveSpeed * Input.GetAxis("Mouse Y");
 		float rot = rotSpeed * Input.GetAxis("Mouse X");
 		
-		// Vertical mouse movement moves forward or back. Horizontal movement pitches about local
-		// X, not scaled by frame time.
+		// Vertical mouse movement moves forward or back. Horizontal movement turns about local
+		// Y, not scaled by frame time.
 		transform.Translate(0, 0, Time.deltaTime*fwd);
-		transform.Rotate(rot, 0, 0);
+		transform.Rotate(0, rot, 0);
 	}
 }

@@ -83,11 +83,15 @@ public class Tests
 	}
 
 	[Fact]
-	public void FootstepsNotworkPlaysTheSurfaceWalkedOn()
+	public void FootstepsNotworkPlaysTheSurfaceWalkedOnOnlyWhileMoving()
 	{
 		FootstepsNotwork steps = Walker<FootstepsNotwork>();
 		steps.grass = Clips("grass");
+		steps.stone = Clips("stone");
 		Assert.Equal("grass 0.1", Step(steps, "Grass", 2));
+		Frames(30);
+		Assert.Equal("-", Step(steps, "Untagged", 0));
+		Assert.Equal("stone 0.1", Step(steps, "Untagged", 2));
 	}
 
 	[Fact]
@@ -134,13 +138,16 @@ public class Tests
 	}
 
 	[Fact]
-	public void MoveFPMouseMovesForwardOnMouseY()
+	public void MoveFPMouseMovesForwardOnMouseYAndTurnsOnMouseX()
 	{
 		GameObject player = new GameObject("Player");
 		player.AddComponent<MoveFPMouse>();
 		Input.axes["Mouse Y"] = 3;
 		PlayerLoop.Frame();
 		Near(new Vector3(0, 0, 0.2f), player.transform.position);
+		Input.axes["Mouse X"] = 10;
+		PlayerLoop.Frame();
+		Near(new Vector3((float) Math.Sin(Math.PI / 9), 0, (float) Math.Cos(Math.PI / 9)), player.transform.forward);
 	}
 
 	[Fact]
