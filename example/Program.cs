@@ -21,10 +21,10 @@ public static class Program
 		string line;
 		for (int frame = 1; !Application.hasQuit && (line = Console.ReadLine()) != null; frame++)
 		{
-			string[] tokens = line.Split(',');
-			foreach (string token in tokens) Apply(token.Trim());
+			string[] tokens = Array.ConvertAll(line.Split(','), token => token.Trim());
+			foreach (string token in tokens) Apply(token);
 			foreach (GameObject walker in PlayerLoop.scene.ToArray()) Walk(walker);
-			foreach (string token in tokens) Touch(token.Trim());
+			foreach (string token in tokens) Touch(token);
 			PlayerLoop.Frame();
 			string state = frame + ":";
 			foreach (GameObject gameObject in PlayerLoop.scene)
