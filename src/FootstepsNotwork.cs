@@ -19,8 +19,6 @@ public class FootstepsNotwork : MonoBehaviour
 
 	public virtual void OnControllerColliderHit (ControllerColliderHit hit)
 	{
-		bool condition = true;
-		
 		// Assumes a CharacterController on this object; without one, character is null and every
 		// check below throws.
 		CharacterController character = (CharacterController) GetComponent(typeof(CharacterController));
@@ -30,10 +28,10 @@ public class FootstepsNotwork : MonoBehaviour
 		if (((character.isGrounded && 
 			character.velocity.magnitude > 1 && 
 			hit.gameObject.tag == "Stone" && 
-			step == condition)) || (character.isGrounded && 
+			step)) || (character.isGrounded && 
 			character.velocity.magnitude > 1 && 
 			hit.gameObject.tag == "Untagged" && 
-			step == condition))
+			step))
 		{
 			// Untagged ground counts as stone.
 			StartCoroutine(WalkOnStone());
@@ -45,7 +43,7 @@ public class FootstepsNotwork : MonoBehaviour
 		if (character.isGrounded)
 		if (character.velocity.magnitude > 1 && 
 			hit.gameObject.tag == "Water" && 
-			step == condition)
+			step)
 		{
 			StartCoroutine(WalkOnWater());
 			return ;
@@ -56,7 +54,7 @@ public class FootstepsNotwork : MonoBehaviour
 		if (character.isGrounded)
 		if (character.velocity.magnitude > 1 && 
 			hit.gameObject.tag == "Grass" && 
-			step == condition)
+			step)
 		{
 			StartCoroutine(WalkOnGrass());
 			return ;
@@ -67,7 +65,7 @@ public class FootstepsNotwork : MonoBehaviour
 		if (character.isGrounded)
 		if (character.velocity.magnitude > 1 && 
 			hit.gameObject.tag == "Cloud" && 
-			step == condition)
+			step)
 			StartCoroutine(WalkOnCloud());
 	}
 	

@@ -20,8 +20,6 @@ public class FootstepsWithVelocity : MonoBehaviour
 
 	public virtual void OnControllerColliderHit (ControllerColliderHit hit)
 	{
-		bool condition = true;
-		
 		// Assumes a CharacterController on this object; without one, character is null and every
 		// check below throws.
 		CharacterController character = (CharacterController) GetComponent(typeof(CharacterController));
@@ -32,11 +30,11 @@ public class FootstepsWithVelocity : MonoBehaviour
 			!(character.velocity.magnitude >= 7) && 
 			character.velocity.magnitude > 5 && 
 			hit.gameObject.tag == "Stone" && 
-			step == condition || character.isGrounded && 
+			step || character.isGrounded && 
 			!(character.velocity.magnitude >= 7) && 
 			character.velocity.magnitude > 5 && 
 			hit.gameObject.tag == "Untagged" && 
-			step == condition)
+			step)
 		{
 			// && binds tighter than ||, so each side is a full grounded, speed, tag and step test.
 			// The walk band is above 5 and below 7, and Untagged ground counts as stone.
@@ -49,10 +47,10 @@ public class FootstepsWithVelocity : MonoBehaviour
 		if (character.isGrounded && 
 			character.velocity.magnitude > 8 && 
 			hit.gameObject.tag == "Stone" && 
-			step == condition || character.isGrounded && 
+			step || character.isGrounded && 
 			character.velocity.magnitude > 8 && 
 			hit.gameObject.tag == "Untagged" && 
-			step == condition)
+			step)
 		{
 			StartCoroutine(RunOnStone());
 			return ;
@@ -64,7 +62,7 @@ public class FootstepsWithVelocity : MonoBehaviour
 		if (!(character.velocity.magnitude >= 7))
 		if (character.velocity.magnitude > 5 && 
 			hit.gameObject.tag == "Water" && 
-			step == condition)
+			step)
 		{
 			// Water, grass and cloud use the same speed bands as stone, but Untagged ground never
 			// reaches them.
@@ -75,7 +73,7 @@ public class FootstepsWithVelocity : MonoBehaviour
 		if (character.isGrounded)
 		if (character.velocity.magnitude > 8 && 
 			hit.gameObject.tag == "Water" && 
-			step == condition)
+			step)
 		{
 			StartCoroutine(RunOnWater());
 			return ;
@@ -87,7 +85,7 @@ public class FootstepsWithVelocity : MonoBehaviour
 		if (!(character.velocity.magnitude >= 7))
 		if (character.velocity.magnitude > 5 && 
 			hit.gameObject.tag == "Grass" && 
-			step == condition)
+			step)
 		{
 			StartCoroutine(WalkOnGrass());
 			return ;
@@ -96,7 +94,7 @@ public class FootstepsWithVelocity : MonoBehaviour
 		if (character.isGrounded)
 		if (character.velocity.magnitude > 8 && 
 			hit.gameObject.tag == "Grass" && 
-			step == condition)
+			step)
 		{
 			StartCoroutine(RunOnGrass());
 			return ;
@@ -108,7 +106,7 @@ public class FootstepsWithVelocity : MonoBehaviour
 		if (!(character.velocity.magnitude >= 7))
 		if (character.velocity.magnitude > 5 && 
 			hit.gameObject.tag == "Cloud" && 
-			step == condition)
+			step)
 		{
 			StartCoroutine(WalkOnCloud());
 			return ;
@@ -117,7 +115,7 @@ public class FootstepsWithVelocity : MonoBehaviour
 		if (character.isGrounded)
 		if (character.velocity.magnitude > 8 && 
 			hit.gameObject.tag == "Cloud" && 
-			step == condition)
+			step)
 			StartCoroutine(RunOnCloud());
 	}
 	
