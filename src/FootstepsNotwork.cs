@@ -25,13 +25,13 @@ public class FootstepsNotwork : MonoBehaviour
 		
 		// Stone step
 		
-		if (((character.isGrounded && 
+		if (character.isGrounded && 
 			character.velocity.magnitude > 1 && 
 			hit.gameObject.tag == "Stone" && 
-			step)) || (character.isGrounded && 
+			step || character.isGrounded && 
 			character.velocity.magnitude > 1 && 
 			hit.gameObject.tag == "Untagged" && 
-			step))
+			step)
 		{
 			// Untagged ground counts as stone.
 			StartCoroutine(WalkOnStone());
