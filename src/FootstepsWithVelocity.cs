@@ -27,11 +27,11 @@ public class FootstepsWithVelocity : MonoBehaviour
 		// Stone step
 		
 		if (character.isGrounded && 
-			!(character.velocity.magnitude >= 7) && 
+			character.velocity.magnitude < 7 && 
 			character.velocity.magnitude > 5 && 
 			hit.gameObject.tag == "Stone" && 
 			step || character.isGrounded && 
-			!(character.velocity.magnitude >= 7) && 
+			character.velocity.magnitude < 7 && 
 			character.velocity.magnitude > 5 && 
 			hit.gameObject.tag == "Untagged" && 
 			step)
@@ -59,7 +59,7 @@ public class FootstepsWithVelocity : MonoBehaviour
 		// Water step
 		
 		if (character.isGrounded)
-		if (!(character.velocity.magnitude >= 7))
+		if (character.velocity.magnitude < 7)
 		if (character.velocity.magnitude > 5 && 
 			hit.gameObject.tag == "Water" && 
 			step)
@@ -82,7 +82,7 @@ public class FootstepsWithVelocity : MonoBehaviour
 		// Grass step
 		
 		if (character.isGrounded)
-		if (!(character.velocity.magnitude >= 7))
+		if (character.velocity.magnitude < 7)
 		if (character.velocity.magnitude > 5 && 
 			hit.gameObject.tag == "Grass" && 
 			step)
@@ -103,7 +103,7 @@ public class FootstepsWithVelocity : MonoBehaviour
 		// Cloud step
 		
 		if (character.isGrounded)
-		if (!(character.velocity.magnitude >= 7))
+		if (character.velocity.magnitude < 7)
 		if (character.velocity.magnitude > 5 && 
 			hit.gameObject.tag == "Cloud" && 
 			step)
